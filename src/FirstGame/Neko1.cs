@@ -1,0 +1,34 @@
+namespace FirstGame{
+	using UnityEngine;
+
+	public class Neko1 : KakudaiBase {
+		// Use this for initialization
+		void Start () {
+		
+		}
+		
+		// Update is called once per frame
+		void Update () {
+		
+		}
+	
+		public override void Init(){
+			base.Init();
+			kakudaiKeyInit = Utils.CreateFlagKey(this,"INIT");
+			kakudaiKeyOnView = Utils.CreateFlagKey(this,"ONVIEW");
+		}
+
+		public override void InitOnlyOnce(){
+			base.InitOnlyOnce();
+		}
+
+		protected override void OnView(){
+			Debug.Log("::OnView()");
+			base.OnView();
+		}
+
+		protected override void OnViewOnlyOnce(){
+			base.OnViewOnlyOnce();
+		}
+	}
+}

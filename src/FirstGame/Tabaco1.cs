@@ -1,0 +1,31 @@
+namespace FirstGame{
+	using UnityEngine;
+
+	/// <summary>
+	/// This view registers only its INIT and ONVIEW flag keys. It has no spots or props.
+	/// </summary>
+	public class Tabaco1 : KakudaiBase {
+		public override void Init(){
+			base.Init();
+			kakudaiKeyInit = Utils.CreateFlagKey(this,"INIT");
+			kakudaiKeyOnView = Utils.CreateFlagKey(this,"ONVIEW");
+		}
+
+		public override void InitOnlyOnce(){
+			base.InitOnlyOnce();
+		}
+		
+		// Update is called once per frame
+		void Update () {}
+
+		protected override void OnView(){
+			Debug.Log("Nipper1::OnView()");
+			base.OnView();
+		}
+
+		protected override void OnViewOnlyOnce(){
+			Debug.Log("Nipper1::OnViewOnlyOnce()");
+			base.OnViewOnlyOnce();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum TachiePosition {
+    LEFT,
+    CENTER,
+    RIGHT
+}

@@ -1,0 +1,7 @@
+namespace Util{
+public enum ChangeAreaType {
+    place,
+    scene,
+    local
+}
+}

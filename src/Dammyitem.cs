@@ -20,6 +20,11 @@ public class DammyItem : KakudaiBase
     /// </summary>
 	void Update () {	
 	}
+    public override void Init(){
+        base.Init();
+        kakudaiKeyInit = Utils.CreateFlagKey(this,"INIT");
+        kakudaiKeyOnView = Utils.CreateFlagKey(this,"ONVIEW");
+    }
     /// <summary>
     /// Start is overridden empty, so the base Start does not run for this item.
     /// </summary>

@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Two-choice panel, modelled on Dialog: its visibility is a saved flag, and each button hides it and
-/// starts its chat. While open it locks area changes.
+/// Two-choice panel: a Dialog whose two buttons each hide it and start their chat. Its visibility is
+/// a saved flag, and while open it locks area changes.
 /// </summary>
-public class SelectPanel2taku : MonoBehaviour {
+public class SelectPanel2taku : Dialog {
   [SerializeField]
   Text button1Text;
   [SerializeField]
@@ -14,10 +14,10 @@ public class SelectPanel2taku : MonoBehaviour {
   ChatState chat1;
   ChatState chat2;
 
-  protected string keyVisible;
-
   public void SetKey(System.Object obj, string label1, ChatState chat1, string label2, ChatState chat2){
-    keyVisible=Utils.CreateFlagKey(obj,this.name) + "_Visible";
+    var key=Utils.CreateFlagKey(obj,this.name);
+    keyVisible=key + "_Visible";
+    keyDone=key + "_Done";
     button1Text.text=label1;
     button2Text.text=label2;
     this.chat1=chat1;
@@ -27,29 +27,7 @@ public class SelectPanel2taku : MonoBehaviour {
       FlagManager.Instance.SetSmallFlag(keyVisible,this.gameObject.activeSelf);
     }
 
-    if(FlagManager.Instance.GetSmallFlag(keyVisible)){
-      VisibleOn();
-    }else{
-      VisibleOff();
-    }
-  }
-
-  public void VisibleOn(){
-    RectTransform rectTrans=GetComponent<RectTransform>();
-    float xPos=PlaceManager.Instance.GetPlaceContentXpos();
-    rectTrans.anchoredPosition=new Vector2(-xPos,rectTrans.anchoredPosition.y);
-
-    PlaceManager.Instance.LockAreaChange();
-    FlagManager.Instance.SetSmallFlag(keyVisible,true);
-    this.gameObject.SetActive(true);
-  }
-
-  public void VisibleOff(){
-    if(FlagManager.Instance.GetSmallFlag(keyVisible)){
-      PlaceManager.Instance.UnlockAreaChange();
-    }
-    FlagManager.Instance.SetSmallFlag(keyVisible,false);
-    this.gameObject.SetActive(false);
+    SyncVsible();
   }
 
   public void OnClickButton1(){

@@ -71,14 +71,11 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutineByName(methodName, false, null); }
-        public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutineByName(methodName, true, value); }
-
-        Coroutine StartCoroutineByName(string methodName, bool hasArg, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Engine.FindMethod(GetType(), methodName, hasArg, value);
+            var m = Engine.FindMethod(GetType(), methodName, false, null);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            object result = m.Invoke(this, Engine.Args(m, value));
+            object result = m.Invoke(this, Engine.Args(m, null));
             return result is IEnumerator e ? StartCoroutine(e) : null;
         }
 
@@ -88,13 +85,12 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NoCopy] internal Transform parentT;
         [NoCopy] internal readonly List<Transform> kids = new List<Transform>();
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
-        public Transform root { get { Transform t = this; while (!ReferenceEquals(t.parentT, null)) t = t.parentT; return t; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
 
@@ -154,17 +150,6 @@ namespace UnityEngine
             parentT.kids.Remove(this);
             parentT.kids.Add(this);
         }
-
-        public void SetAsFirstSibling()
-        {
-            if (ReferenceEquals(parentT, null)) return;
-            parentT.kids.Remove(this);
-            parentT.kids.Insert(0, this);
-        }
-
-        public int GetSiblingIndex() { return ReferenceEquals(parentT, null) ? 0 : parentT.kids.IndexOf(this); }
-
-        public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
@@ -225,39 +210,16 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        [NoCopy] bool playing;
-        [NoCopy] double playEnd, oneShotEnd;
 
-        public bool isPlaying { get { return (playing && Engine.clock < playEnd) || Engine.clock < oneShotEnd; } }
+        public void Play() { PlayOneShot(clip); }
 
-        public void Play()
+        public void PlayOneShot(AudioClip clip)
         {
-            if (!CanPlay(clip)) return;
+            if (clip == null) return;
+            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             Played.Add(clip.name);
-            playing = true;
-            playEnd = loop ? double.PositiveInfinity : Engine.clock + clip.length;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (!CanPlay(clip)) return;
-            Played.Add(clip.name);
-            oneShotEnd = Math.Max(oneShotEnd, Engine.clock + clip.length);
-        }
-
-        public void Stop() { playing = false; }
-
-        bool CanPlay(AudioClip c)
-        {
-            if (c == null) return false;
-            if (isActiveAndEnabled) return true;
-            Debug.LogWarning("Can not play a disabled audio source");
-            return false;
-        }
-
-        internal override void OnStopped() { playing = false; oneShotEnd = 0; }
+        public void Stop() { }
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
         internal Object ShallowCopy()
         {

@@ -381,7 +381,7 @@ public static class Scenes
             var key = type.FullName + "." + field.Name;
             if (Refs.ContainsKey(key)) continue;
             var kind = Special.TryGetValue(key, out var special) ? special : field.FieldType;
-            bool panel = typeof(Dialog).IsAssignableFrom(kind) || typeof(SelectPanel2taku).IsAssignableFrom(kind);
+            bool panel = typeof(Dialog).IsAssignableFrom(kind);
             var go = Obj(field.Name, owner.transform, !panel && !hidden.Contains(field.Name));
             go.AddComponent<Image>();
             if (typeof(MobObjectAnime).IsAssignableFrom(kind)) {
@@ -394,14 +394,13 @@ public static class Scenes
                 particles.Add(go);
             }
             var part = go.AddComponent(kind);
-            if (part is Dialog dialog) {
-                Set(dialog, "titleText", Label(go.transform, "", "Title"));
-                Btn("YesButton", go.transform, "はい", dialog.OnClickYes);
-                Btn("NoButton", go.transform, "いいえ", dialog.OnClickNo);
-            }
             if (part is SelectPanel2taku select) {
                 Set(select, "button1Text", Btn("Button1", go.transform, "", select.OnClickButton1).GetComponentInChildren<Text>(true));
                 Set(select, "button2Text", Btn("Button2", go.transform, "", select.OnClickButton2).GetComponentInChildren<Text>(true));
+            } else if (part is Dialog dialog) {
+                Set(dialog, "titleText", Label(go.transform, "", "Title"));
+                Btn("YesButton", go.transform, "はい", dialog.OnClickYes);
+                Btn("NoButton", go.transform, "いいえ", dialog.OnClickNo);
             }
             field.SetValue(owner, part);
         }

@@ -81,6 +81,12 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
     // フラグマネージャーのチャットステート検査 再会対策 test
     ChatState state = FlagManager.Instance.GetChatState();
 
+    // On continue the log is rebuilt first, so a resumed chat's next line follows it.
+    if (GameManager.Instance.CONTINUE_MODE)
+    {
+      RebuildChatWindow();
+    }
+
     // Resumes a half-played chat only on continue; the saved counter is kept, so play restarts at
     // the next unplayed line rather than the first.
     if (GameManager.Instance.CONTINUE_MODE && state != null)

@@ -47,13 +47,12 @@ public class PlaceManager : SingletonMonoBehaviour<PlaceManager> {
 
   /// <summary>
   /// Waits one frame, so every local and zoom view has run Init, then starts the first place or
-  /// restores a continued game.
+  /// restores a continued game (ChatManager has rebuilt its log).
   /// </summary>
   IEnumerator Start() {
     yield return null;
     SaveData data = SaveLoadManager.Instance.data;
     if (GameManager.Instance.CONTINUE_MODE && data.placeName != null) {
-      ChatManager.Instance.RebuildChatWindow();
       for (int i = 1; i <= 5; i++) {
         string itemId = FlagManager.Instance.GetSlotValue("ItemSlot" + i);
         if (itemId != null) ItemManager.Instance.SetItemByIdWithSlotKey(itemId, "ItemSlot" + i);

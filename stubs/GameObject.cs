@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool keep;             // DontDestroyOnLoad
         string tagField = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -22,11 +20,6 @@ namespace UnityEngine
             rect.go = this;
             comps.Add(rect);
             Engine.objects.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return rect; } }

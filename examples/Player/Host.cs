@@ -313,7 +313,9 @@ public static class Host
             var dup = visible.Count(o => o.go.name == e.go.name && Clickable(o.go)) > 1;
             var name = dup && e.go.transform.parent != null ? e.go.transform.parent.name + "/" + e.go.name : e.go.name;
             var press = e.go.GetComponent<UGuiLongPress>() != null ? "~" : "";
-            return name + press + (label != null ? " \"" + label + "\"" : "");
+            // click points are drawn (at alpha 0.3) only in debug mode
+            var marked = e.go.GetComponent<ClickPoint>() != null && e.go.GetComponent<Image>().color.a > 0 ? " (marked)" : "";
+            return name + press + marked + (label != null ? " \"" + label + "\"" : "");
         }
         s["clickable"] = string.Join(", ", clickables.Where(e => !e.blocked).Select(Name));
         s["blocked"] = string.Join(", ", clickables.Where(e => e.blocked).Select(Name));

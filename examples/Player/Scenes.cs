@@ -447,7 +447,7 @@ public static class Scenes
     /// <summary>A UI object (RectTransform), under parent, active or not as in the scene file.</summary>
     static GameObject Obj(string name, Transform parent = null, bool active = true)
     {
-        var go = new GameObject(name, typeof(RectTransform));
+        var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
         if (!active) go.SetActive(false);
         return go;

@@ -237,6 +237,7 @@ public static class Host
         if (s["items"] != "") lines.Add("items: " + s["items"]);
         if (s["members"] != "") lines.Add("members: " + s["members"]);
         if (s["mobs"] != "") lines.Add("shown: " + s["mobs"]);
+        if (s["images"] != "") lines.Add("images: " + s["images"]);
         lines.Add("sounds: " + string.Join(", ", AudioSource.Played.Skip(soundsShown)));
         soundsShown = AudioSource.Played.Count;
         return string.Join("\n", lines);
@@ -263,6 +264,7 @@ public static class Host
         if (diff != "") lines.Add("clickable: " + diff);
         if (s["items"] != Was("items")) lines.Add("items: " + (s["items"] == "" ? "-" : s["items"]));
         if (s["members"] != Was("members")) lines.Add("members: " + (s["members"] == "" ? "-" : s["members"]));
+        if (s["images"] != Was("images")) lines.Add("images: " + (s["images"] == "" ? "-" : s["images"]));
         var sounds = AudioSource.Played.Skip(soundsChanged).ToList();
         soundsChanged = AudioSource.Played.Count;
         if (sounds.Count > 0) lines.Add("sound: " + string.Join(", ", sounds));
@@ -328,6 +330,8 @@ public static class Host
         s["members"] = string.Join(", ", faces.Select(i => i.slotNumber + ":" + i.info.id + " " + i.info.name + (chosen == i.info ? " (selected)" : "")));
         s["mobs"] = string.Join(", ", visible.Where(e => (e.go.GetComponent<MobObjectSimple>() != null || e.go.GetComponent<MobObjectAnime>() != null) && Hittable(e.go))
                                               .Select(e => e.go.name + (e.go.GetComponent<Animator>() is Animator a && !string.IsNullOrEmpty(a.LastTrigger) ? "(" + a.LastTrigger + ")" : "")));
+        s["images"] = string.Join(", ", visible.Select(e => e.go.GetComponent<RawImage>()).Where(r => r != null && r.enabled && r.texture != null)
+                                                .Select(r => r.name + " " + r.texture.name + (r.color.a < 1 ? " (fading in)" : "")));
         return s;
     }
 

@@ -323,50 +323,38 @@ namespace UnityEngine
     }
 
     /// <summary>A running coroutine: yield null waits a frame, WaitForSeconds until Time.time reaches
-    /// its end, a Coroutine until it ends, an IEnumerator runs nested.</summary>
+    /// its end.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         internal bool done;
         long readyFrame;
         double readyTime;
-        Coroutine waitingOn;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Due
         {
             get
             {
-                return !done && Engine.frame >= readyFrame && Engine.clock + 1e-6 >= readyTime
-                    && (waitingOn == null || waitingOn.done);
+                return !done && Engine.frame >= readyFrame && Engine.clock + 1e-6 >= readyTime;
             }
         }
 
         internal void Advance()
         {
-            waitingOn = null;
             readyTime = 0;
-            while (stack.Count > 0 && !done)
-            {
-                IEnumerator top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); Stop(); return; }
-                if (!more) { stack.Pop(); continue; }
-                object y = top.Current;
-                readyFrame = Engine.frame + 1;
-                if (y is WaitForSeconds w) readyTime = Engine.clock + w.seconds;
-                else if (y is Coroutine c) waitingOn = c;
-                else if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                return;
-            }
-            Stop();
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); Stop(); return; }
+            if (!more) { Stop(); return; }
+            readyFrame = Engine.frame + 1;
+            if (routine.Current is WaitForSeconds w) readyTime = Engine.clock + w.seconds;
         }
 
         internal void Stop()
@@ -393,18 +381,10 @@ namespace UnityEngine
         /// <summary>Takes effect at the end of the current (or next) Engine.Step.</summary>
         public static void LoadLevel(string name) { Engine.pendingLoad = name; }
 
-        /// <summary>Settable by the host; default a per-user folder, created when first asked for.</summary>
+        /// <summary>Settable by the host; default a per-user folder.</summary>
         public static string persistentDataPath
         {
-            get
-            {
-                if (dataPath == null)
-                {
-                    dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ChatAdventure");
-                    try { Directory.CreateDirectory(dataPath); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-                }
-                return dataPath;
-            }
+            get { return dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ChatAdventure"); }
             set { dataPath = value; }
         }
     }
@@ -413,11 +393,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
     }
 }

@@ -243,7 +243,7 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
       } 
       else if (tmp [0] == "soundWrite")
       {
-        ChatManager.Instance.WriteAction (str);
+        ChatManager.Instance.WriteAction (tmp [2]);
       } 
       else if (tmp [0] == "soundShakeYell") 
       {}
@@ -412,8 +412,7 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
     else if (tmp[0] == "soundWrite") 
     {
       SoundManager.Instance.PlaySe (tmp[1]);
-      // Passes the whole command string, not just the message field, so the log shows it unparsed.
-      ChatManager.Instance.WriteAction (tmpStr);
+      ChatManager.Instance.WriteAction (tmp[2]);
     } 
     else if (tmp[0] == "soundShakeYell") 
     {

@@ -24,7 +24,7 @@ public class CommandJumpScene : ICommand
     {
       SingletonMonoBehaviour<SaveLoadManager>.Instance.data.unitySceneName = string.Empty;
     }
-    // float.Parse follows the current culture's decimal separator.
-    SingletonMonoBehaviour<ScenarioManager>.Instance.JumpScene(next, float.Parse(time), type, color);
+    // Scenario times are written with a dot whatever the device's culture.
+    SingletonMonoBehaviour<ScenarioManager>.Instance.JumpScene(next, float.Parse(time, System.Globalization.CultureInfo.InvariantCulture), type, color);
   }
 }

@@ -35,6 +35,6 @@ public class CommandUpdateImage : ICommand, IPreCommand
                                   {
                                   return item.name == objectName;
                                   });
-    layer.GetComponent<Layer>().UpdateTexture(SingletonMonoBehaviour<TextureresourceManager>.Instance.Load(path), float.Parse(time));
+    layer.GetComponent<Layer>().UpdateTexture(SingletonMonoBehaviour<TextureresourceManager>.Instance.Load(path), float.Parse(time, System.Globalization.CultureInfo.InvariantCulture));
   }
 }

@@ -19,6 +19,8 @@ public class GetItemAction : NormalAction {
     public override void OnClick(){
         Debug.Log("GetItemAction::OnClick()");
         if(PlaceManager.Instance.areaLockFlg) return;
+        // A full inventory refuses the item before the point is hidden, so it can be taken later.
+        if(ItemManager.Instance.IsFull){ ItemManager.Instance.SetItemById(itemID,key); return; }
 
         target.VisibleOff();
         if(mobmc != null)mobmc.VisibleOff();

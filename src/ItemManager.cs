@@ -46,6 +46,13 @@ public class ItemManager :  SingletonMonoBehaviour <ItemManager>
 
 	public bool tutorialModeKirikae;
 
+	/// <summary>
+	/// Every slot holds an item, so AddItemIcon refuses the next one.
+	/// </summary>
+	public bool IsFull {
+		get { return itemCount >= MAX_COUNT; }
+	}
+
 	public void Awake ()
 	{
 		//シーン上にすでにSingletonMonoBehaviourのインスタンスが作られていたら、このGameObjectは削除
@@ -229,6 +236,8 @@ public class ItemManager :  SingletonMonoBehaviour <ItemManager>
 	{
 		// Throws KeyNotFoundException for an id not in the loaded data.
 		ItemInfo info = itemData [id];
+		// A full inventory gets only AddItemIcon's refusal: no obtained message, sound or panel.
+		if (IsFull) return AddItemIcon (info, null);
 		Transform icon = AddItemIcon (info, null);
 
 		// With no message key a generic "obtained" text is shown; otherwise the message entry for
@@ -255,6 +264,7 @@ public class ItemManager :  SingletonMonoBehaviour <ItemManager>
 	public Transform SetItemByIdWithNoMessage(string id)
 	{
 		ItemInfo info = itemData [id];
+		if (IsFull) return AddItemIcon (info, null);
 		Transform icon = AddItemIcon (info, null);
 		if (!SingletonMonoBehaviour<GameManager>.Instance.CONTINUE_MODE) {
 			SingletonMonoBehaviour<SoundManager>.Instance.PlaySe ("getitem",-1);

@@ -161,7 +161,8 @@ public class KakudaiGesture : MonoBehaviour {
           "from", content.anchoredPosition,
             "to", pagePosition[num],
           "time", 0.2f,
-          "onupdate", "SetValue"
+          "onupdate", "SetValue",
+          "onupdatetarget", this.gameObject
         ));
     }
 

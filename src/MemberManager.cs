@@ -260,7 +260,8 @@ public class MemberManager : SingletonMonoBehaviour <MemberManager>
 		string slotKey = GetSlotKeyNameById (id);
 		//iconも取得しておく
 		FaceIcon icon = memberIconArray[slotKey];
-
+		// A selected member that leaves takes its selection and frame with it.
+		if (selectedSlotNumber == icon.slotNumber) UnSelect ();
 
 		//オブジェクト破棄
 		Destroy (icon.gameObject);

@@ -136,7 +136,8 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
 			"delay", 3.0f,
 			"onupdate", "SetValueForPlace",
 			"onupdatetarget",gameObject,
-			"oncomplete","onCompleteFadeForPlace"
+			"oncomplete","onCompleteFadeForPlace",
+			"oncompletetarget",gameObject
 		));
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// When LOAD is off, save data is neither read nor created. A new save returns early, so
-/// CONTINUE_MODE is set only when a save file existed.
+/// When LOAD is off, save data is neither read nor created. New data returns early, so
+/// CONTINUE_MODE is set only when a save file was loaded.
 /// </summary>
 public class MockTitle : MonoBehaviour {
 
@@ -28,6 +28,7 @@ public class MockTitle : MonoBehaviour {
         {
           Debug.Log ("セーブデータ読み込み失敗。新たにデータを作成。");
           SingletonMonoBehaviour<SaveLoadManager>.Instance.FirstTime();
+          return;
         }
       }
       //セーブファイルが存在した場合はCONTINUEモードとする

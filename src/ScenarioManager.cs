@@ -47,6 +47,8 @@ public class ScenarioManager : SingletonMonoBehaviour<ScenarioManager> {
       SingletonMonoBehaviour<SaveLoadManager>.Instance.data.unitySceneName = Application.loadedLevelName;
     }
     UpdateLines(LoadFileName);
+    // UpdateLines disables this manager when the scenario is missing.
+    if (!this.enabled) return;
     RequestNextLine();
   }
 

@@ -73,9 +73,14 @@ public class InventoryTests : TestBase
         Play(Intro);
         foreach (var id in new[] { "bin1", "bin2", "bin3", "kakuzai1", "nipper1" })
             ItemManager.Instance.SetItemByIdWithNoMessage(id);
+        int played = AudioSource.Played.Count;
         Play("click click2; click click2");
         Assert.Contains("これ以上は持てない", ChatLog());
         Assert.Equal("1:bin1 2:bin2 3:bin3 4:kakuzai1 5:nipper1", Items);
+        Assert.DoesNotContain("タバコを拾った", ChatLog());
+        Assert.DoesNotContain("getitem", AudioSource.Played.Skip(played));
+        Assert.True(Shown("click2"));   // the tabaco stays to be taken later
+        Assert.False(Flag("GET_TABACCO"));
     }
 
     [Fact]

@@ -70,6 +70,25 @@ public class NovelTests : TestBase
     }
 
     [Fact]
+    public void ScenarioTimesReadTheSameUnderACommaDecimalCulture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try {
+            NewGame("NovelTest");
+            Play("wait 3");
+            CommandController.Instance.CommandProcess("[wait time=0.5]");
+            Play("wait 0.6");
+            Assert.False(Scenario.m_waitFlg);
+            CommandController.Instance.CommandProcess("[jump next=title time=0.5 type=type1 color=black clearUSN=false]");
+            Play("wait 0.6");
+            Assert.Equal("title", Application.loadedLevelName);
+        } finally {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void AnImgLineShowsItsLayersRawImage()
     {
         NewGame("NovelTest");

@@ -55,6 +55,7 @@ public class RuleTests : TestBase
     [InlineData("key:key line", "key line", "green")]
     [InlineData("ただの行", "ただの行", "d2d2d2")]
     [InlineData("sound:getitem", null, null)]
+    [InlineData("soundWrite:getitem:write line", "write line", "d2d2d2")]
     public void ChatCommandsWriteInTheirColourOrPlayTheirSound(string command, string text, string colour)
     {
         NewGame("FirstGame");
@@ -70,6 +71,8 @@ public class RuleTests : TestBase
         var t = ChatManager.Instance.content.transform;
         Assert.Equal(expected, t.GetChild(t.childCount - 1).GetComponentInChildren<Text>().color);
         Assert.Equal(command, ChatManager.Instance.chatQueue.GetArray().Last());   // kept for the save
+        ChatManager.Instance.RebuildKaiwa(new[] { command });
+        Assert.Equal(text, ChatLog().Last());
     }
 
     [Fact]

@@ -45,6 +45,15 @@ public class TitleTests : TestBase
         Assert.True(SaveLoadManager.Instance.Load());   // first-run data written over the damaged file
     }
 
+    [Fact]
+    public void ADamagedSaveStartsADirectlyStartedSceneAsANewGame()
+    {
+        File.WriteAllText(SaveFile, "{ not json");
+        Host.Start("FirstGame");
+        Play(Intro);
+        Assert.True(Shown("click1") && Shown("click2"));   // the authored visibility, not the empty data's
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

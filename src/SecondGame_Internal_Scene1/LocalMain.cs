@@ -276,7 +276,7 @@ namespace SecondGame_Internal_Scene1 {
                     || ast == "サヨナラ" 
                     || ast == "ｻﾖﾅﾗ" 
                     || ast ==  "グッバイ" 
-                    || ast == "ｸﾞｯﾊﾞｲ"
+                    || arg.StartsWith ( "ｸﾞｯﾊﾞｲ" , System.StringComparison.Ordinal )
                 ) {
                 ChatManager.Instance.StartChat ( chat3 );
             }

@@ -58,7 +58,7 @@ public class ClickPoint:MonoBehaviour, IPointerClickHandler
 
         }
 
-        SyncVsible();
+        SyncVisible();
     }
     public void VisibleOn(){
       FlagManager.Instance.SetSmallFlag(keyVisible,true);
@@ -69,8 +69,8 @@ public class ClickPoint:MonoBehaviour, IPointerClickHandler
       FlagManager.Instance.SetSmallFlag(keyVisible,false);
       this.transform.gameObject.SetActive(false);
     }
-    public void SyncVsible(){
-      Debug.Log("ClickPoint::SyncVsible >> key::"+keyVisible);
+    public void SyncVisible(){
+      Debug.Log("ClickPoint::SyncVisible >> key::"+keyVisible);
       if(FlagManager.Instance.GetSmallFlag(keyVisible)){
         Debug.Log(" visible TRUE");
         this.transform.gameObject.SetActive(true);

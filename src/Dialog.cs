@@ -48,7 +48,7 @@ public class Dialog : MonoBehaviour {
         }
     }
 
-    SyncVsible();
+    SyncVisible();
   }
   void OnEnable(){
     Debug.Log("OnEnable()");
@@ -78,8 +78,8 @@ public class Dialog : MonoBehaviour {
     this.gameObject.SetActive(false);
   }
 
-  public void SyncVsible(){
-    Debug.Log("SelectPanel::SyncVsible >> key::"+keyVisible);
+  public void SyncVisible(){
+    Debug.Log("SelectPanel::SyncVisible >> key::"+keyVisible);
     // Does nothing before SetKey.
     if(keyVisible==null)return;
 

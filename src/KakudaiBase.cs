@@ -118,7 +118,7 @@ public class KakudaiBase : MonoBehaviour {
 
     public void SyncActiveClickPoints() {
         foreach( ClickPoint cp in ClickPoints ) {
-            cp.SyncVsible();
+            cp.SyncVisible();
         }
     }
 

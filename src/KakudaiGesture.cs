@@ -13,7 +13,7 @@ public class KakudaiGesture : MonoBehaviour {
 
     private float minPosX = -640;
 
-    int cuurentPage = 0;
+    int currentPage = 0;
 
     float contentXpos = 0;
     float maxPosX = 0;
@@ -130,13 +130,13 @@ public class KakudaiGesture : MonoBehaviour {
         Debug.Log( "changePage() >> " + num );
         ChangePageTween(num);
 
-        if (cuurentPage == num) return;
+        if (currentPage == num) return;
         if (num == 0) {
             carousel.SetTrigger("page1");
         } else {
             carousel.SetTrigger("page2");
         }
-        cuurentPage = num;
+        currentPage = num;
     }
 
     /// <summary>
@@ -146,13 +146,13 @@ public class KakudaiGesture : MonoBehaviour {
         Debug.Log( "changePageWithNoTween() >> " + num );
         content.anchoredPosition = pagePosition[num];
 
-        if (cuurentPage == num) return;
+        if (currentPage == num) return;
         if (num == 0) {
             carousel.SetTrigger("page1");
         } else {
             carousel.SetTrigger("page2");
         }
-        cuurentPage = num;
+        currentPage = num;
     }
 
 

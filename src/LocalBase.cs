@@ -120,7 +120,7 @@ public class LocalBase : MonoBehaviour {
     public void SyncActiveClickPoints() {
 
         foreach( ClickPoint cp in ClickPoints ) {
-            cp.SyncVsible();
+            cp.SyncVisible();
         }
 
     }

@@ -344,7 +344,7 @@ public class MemberManager : SingletonMonoBehaviour <MemberManager>
 	public FaceIcon GetIconById(string id)
 	{
 		Debug.Log ("GetIconById  id >> " + id);
-		Transform faveIcon = memberPanel.FindChild (id);
-		return faveIcon.GetComponent<FaceIcon> ();
+		Transform faceIcon = memberPanel.FindChild (id);
+		return faceIcon.GetComponent<FaceIcon> ();
 	}
 }

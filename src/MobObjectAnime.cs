@@ -19,12 +19,12 @@ public class MobObjectAnime : MonoBehaviour {
     /// </summary>
     private string END_STATE = "end";
 
-    private Animator animetor;
+    private Animator animator;
     private Action callBack;
 
     // Use this for initialization
     void Awake () {
-        animetor = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
      }
     void Start() {
     }
@@ -87,15 +87,15 @@ public class MobObjectAnime : MonoBehaviour {
             //-------------------------------------
             SingletonMonoBehaviour<FlagManager>.Instance.SetSmallFlag(this.keyVisible, true);
         }
-        SyncVsible();
+        SyncVisible();
     }
 
     /// <summary>
-    /// Stores every trigger so SyncVsible can replay the latest one after a load.
+    /// Stores every trigger so SyncVisible can replay the latest one after a load.
     /// </summary>
     public void SetTrigger( string name ) {
         Debug.Log( "MobObject::SetTrigger > " + name );
-        animetor.SetTrigger(name);
+        animator.SetTrigger(name);
         SingletonMonoBehaviour<FlagManager>.Instance.SetAnimeTriggerValue(this.keyTrigger , name);
     }
 
@@ -143,9 +143,9 @@ public class MobObjectAnime : MonoBehaviour {
     /// Applies saved visibility to Animator and Image, then replays the stored trigger; does
     /// nothing before SetKey.
     /// </summary>
-    public void SyncVsible() {
+    public void SyncVisible() {
 
-        Debug.Log( "MobObject::SyncVsible >> key::" + keyVisible );
+        Debug.Log( "MobObject::SyncVisible >> key::" + keyVisible );
         if (keyVisible == null)
             return;
 

@@ -42,7 +42,7 @@ public class MobObjectSimple : MonoBehaviour {
             //-------------------------------------
             SingletonMonoBehaviour<FlagManager>.Instance.SetSmallFlag(keyVisible, visibleStatusOnAwake);
         }
-        SyncVsible();
+        SyncVisible();
     }
 
 
@@ -67,8 +67,8 @@ public class MobObjectSimple : MonoBehaviour {
     /// <summary>
     /// Without a key the authored state is left as is.
     /// </summary>
-    public void SyncVsible() {
-        Debug.Log( "MobObject::SyncVsible >> key::" + keyVisible );
+    public void SyncVisible() {
+        Debug.Log( "MobObject::SyncVisible >> key::" + keyVisible );
 
         if (keyVisible == null)
             return;

@@ -27,7 +27,7 @@ public class SelectPanel2taku : Dialog {
       FlagManager.Instance.SetSmallFlag(keyVisible,this.gameObject.activeSelf);
     }
 
-    SyncVsible();
+    SyncVisible();
   }
 
   public void OnClickButton1(){

@@ -41,7 +41,7 @@ public static class Scenes
         ["SecondGame"] = "Test1 Neko1 Kinoko1 Girl1",
     };
 
-    /// <summary>Parts inactive in the scene file (what the code later shows with VisibleOn / SyncVsible).
+    /// <summary>Parts inactive in the scene file (what the code later shows with VisibleOn / SyncVisible).
     /// Dialogs and the two-choice panel always start inactive.</summary>
     static readonly Dictionary<Type, string> Hidden = new Dictionary<Type, string> {
         [typeof(FirstGame_Park_Scene1.LocalMain)] = "girlMob girlMob2 particleMob",

@@ -32,7 +32,7 @@ namespace FirstGame{
 			
 			// Runs on every view, after the base handling, so the prop's visibility matches its
 			// stored state.
-			particleMob.SyncVsible();
+			particleMob.SyncVisible();
 		}
 
 		protected override void OnViewOnlyOnce(){

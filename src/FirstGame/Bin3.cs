@@ -27,7 +27,7 @@ namespace FirstGame{
 			Debug.Log("Bin2::OnView()");
 			base.OnView();
 			
-			particleMob.SyncVsible();
+			particleMob.SyncVisible();
 		}
 
 		protected override void OnViewOnlyOnce(){

@@ -97,7 +97,7 @@ namespace FirstGame_Park_Scene1
 			base.OnView() ;
 			// Brings the particle mob in line with its saved visibility, because ClickFunc1 shows
 			// it only once.
-			kinokoParticleMob.SyncVsible();
+			kinokoParticleMob.SyncVisible();
 
 			if( SingletonMonoBehaviour<FlagManager>.Instance.GetSmallFlag("USE_BIN3") ){
 				smokeMob.VisibleOn();

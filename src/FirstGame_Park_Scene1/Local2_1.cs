@@ -115,8 +115,8 @@ namespace FirstGame_Park_Scene1
 			base.OnView() ;
 			// Restores fire and smoke visibility when the area is shown again, since both are
 			// turned on only in callbacks.
-			fireMob.SyncVsible();
-			smokeMob.SyncVsible();
+			fireMob.SyncVisible();
+			smokeMob.SyncVisible();
 
 			SingletonMonoBehaviour<PlaceManager>.Instance.SetReturnArrow(
 				Util.ChangeAreaType.local,

@@ -139,7 +139,7 @@ namespace FirstGame_Park_Scene2
 			SingletonMonoBehaviour<PlaceManager>.Instance.CheckArrowsVisible();
 			// smokeMob follows its saved visibility; ClickFunc2 hides it once bin1 takes the
 			// smoke.
-			smokeMob.SyncVsible();
+			smokeMob.SyncVisible();
 			// chat2 starts on every view while USE_TABACO1 is set; its callback shows click2.
 			if( SingletonMonoBehaviour<FlagManager>.Instance.GetSmallFlag("USE_TABACO1") ){
 				SingletonMonoBehaviour<ChatManager>.Instance.StartChat(chat2);

@@ -165,7 +165,7 @@ namespace FirstGame_Park_Scene3
 			Debug.Log(  "LocalMain::OnView()");
 
 			base.OnView() ;
-			kinokoParticleMob.SyncVsible() ;
+			kinokoParticleMob.SyncVisible() ;
 			SingletonMonoBehaviour<PlaceManager>.Instance.SetRightArrow(
 				Util.ChangeAreaType.scene,
 				"Scene1" ,

@@ -66,31 +66,31 @@ namespace SecondGame_Internal_Scene1 {
             FlagManager.Instance.SetSmallFlag ( "OMOIDE_OUT" ,  true );
         }
 
-        public void ClickFunk1 () {
+        public void ClickFunc1 () {
             // 犬
             dogMob.SetTrigger ( "click" );
             answer.Enqueue ( "dog" );
         }
 
-        public void ClickFunk2 () {
+        public void ClickFunc2 () {
             // ポテト
             potetoMob.SetTrigger ( "click" );
             answer.Enqueue( "poteto" );
         }
 
-        public void ClickFunk3 () {
+        public void ClickFunc3 () {
             // チキン
             gangu2Mob.SetTrigger ( "click" );
             answer.Enqueue ( "chikin" );
         }
 
-        public void ClickFunk4 () {
+        public void ClickFunc4 () {
             // カモ
             gangu1Mob.SetTrigger ( "click" );
             answer.Enqueue ( "duck" );
         }
 
-        public void ClickFunk5 () {
+        public void ClickFunc5 () {
             // 黒
             answer.Enqueue ( "dark" );
             // The queue holds at most the last 4 answers, so a wrong click only pushes the oldest
@@ -133,18 +133,18 @@ namespace SecondGame_Internal_Scene1 {
             base.Init();
             localKeyInit = Utils.CreateFlagKey ( this , "INIT" );
             localKeyOnView = Utils.CreateFlagKey ( this , "ONVIEW" );
-            // Capacity 4 matches the length of the answer sequence checked in ClickFunk5.
+            // Capacity 4 matches the length of the answer sequence checked in ClickFunc5.
             answer = new FixedSizeQueue<string>( 4 );
             
             chat1 = new ChatState ( this , "chat1" , ChatFunc1 );
             chat2 = new ChatState ( this , "chat2" , ChatFunc2 );
             chat3 = new ChatState ( this , "chat3" , ChatFunc3 );
 
-            System.Action clickDog = ClickFunk1;
-            System.Action clickPoteto = ClickFunk2;
-            System.Action clickChick = ClickFunk3;
-            System.Action clickDuck = ClickFunk4;
-            System.Action clickDark = ClickFunk5;
+            System.Action clickDog = ClickFunc1;
+            System.Action clickPoteto = ClickFunc2;
+            System.Action clickChick = ClickFunc3;
+            System.Action clickDuck = ClickFunc4;
+            System.Action clickDark = ClickFunc5;
 
             Hashtable ht1 = new Hashtable();
             ht1.Add ( "target" , click1 );

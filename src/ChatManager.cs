@@ -106,11 +106,11 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
     // resource makes textAsset null and Init throws.
     TextAsset textAsset = Resources.Load("Data" + dataPath) as TextAsset;
     string jsonString = textAsset.text;
-    var dict = Json.Deserialize(jsonString) as IList;
+    var jsonArray = Json.Deserialize(jsonString) as IList;
 
     clearInfo();
 
-    foreach (IDictionary it in dict)
+    foreach (IDictionary it in jsonArray)
     {
       string id = (string)it["id"];
       IList com = (IList)it["com"];
@@ -258,26 +258,25 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
       } 
       else if (tmp [0] == "mobSimpleVisible") 
       {
-        // For mob commands field 3 is the chat type (normal or key) and 4 the message, despite the
-        // variable names.
-        var placeName = tmp [3];
-        var type = tmp [4];
+        // For mob commands field 3 is the chat type (normal or key) and 4 the message.
+        var chatType = tmp [3];
+        var message = tmp [4];
 
-        if (placeName == "normal") {
-          WriteAction (type);
-        } else if (placeName == "key") {
-          WriteKeyAction (type);
+        if (chatType == "normal") {
+          WriteAction (message);
+        } else if (chatType == "key") {
+          WriteKeyAction (message);
         }
 
       } 
       else if (tmp [0] == "mobAnimeVisible") 
       {
-        var placeName = tmp [3];
-        var type = tmp [4];
-        if (placeName == "normal") {
-          WriteAction (type);
-        } else if (placeName == "key") {
-          WriteKeyAction (type);
+        var chatType = tmp [3];
+        var message = tmp [4];
+        if (chatType == "normal") {
+          WriteAction (message);
+        } else if (chatType == "key") {
+          WriteKeyAction (message);
         }
       }
       else if (tmp [0] == "cheatEye")     //C20

@@ -46,8 +46,8 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
 			IList _asobiArray = (IList)jsonData["asobi"];
 			Dictionary<string,string> asb = new Dictionary<string, string>();
 			if (_asobiArray != null) {
-			foreach(IDictionary jsonArray2 in _asobiArray){
-				asb[(string)jsonArray2["name"]] = (string)jsonArray2["desc"];
+			foreach(IDictionary asobiData in _asobiArray){
+				asb[(string)asobiData["name"]] = (string)asobiData["desc"];
 			} 
 			}
 			MessageInfo _info = new MessageInfo (_id, _mes, _useMes, asb);

@@ -23,8 +23,8 @@ public class MockTitle : MonoBehaviour {
       }
       else
       {
-        bool romda = SingletonMonoBehaviour<SaveLoadManager>.Instance.Load();
-        if(!romda)
+        bool loaded = SingletonMonoBehaviour<SaveLoadManager>.Instance.Load();
+        if(!loaded)
         {
           Debug.Log ("セーブデータ読み込み失敗。新たにデータを作成。");
           SingletonMonoBehaviour<SaveLoadManager>.Instance.FirstTime();

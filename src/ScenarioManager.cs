@@ -63,13 +63,13 @@ public class ScenarioManager : SingletonMonoBehaviour<ScenarioManager> {
   {
     m_next = next;
     SingletonMonoBehaviour<TextControllManager>.Instance.UnvisibleText();
-    SingletonMonoBehaviour<TransitionManager>.Instance.FadeOut(time, TmpFunctionForFadeOut, type, color);
+    SingletonMonoBehaviour<TransitionManager>.Instance.FadeOut(time, OnCompleteFadeOut_Jump, type, color);
   }
 
   /// <summary>
   /// Called when the fade-out ends; m_next holds the scene name set by JumpScene.
   /// </summary>
-  public void TmpFunctionForFadeOut()
+  public void OnCompleteFadeOut_Jump()
   {
     SingletonMonoBehaviour<GameManager>.Instance.NextScene(m_next);
   }

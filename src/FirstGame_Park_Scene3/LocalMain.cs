@@ -55,11 +55,11 @@ namespace FirstGame_Park_Scene3
 
 		}
 		public void exitFunc(){
-			// Fades out over 2 and loads Novel2 only when the fade ends, through TMPFunc.
-			SingletonMonoBehaviour<TransitionManager>.Instance.FadeOut(2f,TMPFunc,"type1","black");
+			// Fades out over 2 and loads Novel2 only when the fade ends, through OnCompleteFadeOut_Exit.
+			SingletonMonoBehaviour<TransitionManager>.Instance.FadeOut(2f,OnCompleteFadeOut_Exit,"type1","black");
 
 		}
-		public void TMPFunc(){
+		public void OnCompleteFadeOut_Exit(){
 			SingletonMonoBehaviour<GameManager>.Instance.NextScene("Novel2");
 		}
 		/// <summary>

@@ -25,18 +25,18 @@ namespace SecondGame_Crash_Scene1 {
         public void chatFuncSelect1 () {
             // The white fade leads to the first ending, the black fade in chatFuncSelect2 to the
             // second.
-            TransitionManager.Instance.FadeOut ( 3f , TMPFunc1 , "type1" , "white" );
+            TransitionManager.Instance.FadeOut ( 3f , OnCompleteFadeOut_End1 , "type1" , "white" );
         }
 
-        public void TMPFunc1 () {
+        public void OnCompleteFadeOut_End1 () {
             GameManager.Instance.NextScene ( "Novel_end1" );
         }
 
         public void chatFuncSelect2 () {
-            TransitionManager.Instance.FadeOut ( 3f , TMPFunc2 , "type1" , "black" );
+            TransitionManager.Instance.FadeOut ( 3f , OnCompleteFadeOut_End2 , "type1" , "black" );
         }
 
-        public void TMPFunc2 () {
+        public void OnCompleteFadeOut_End2 () {
             GameManager.Instance.NextScene ( "Novel_end2" );
         }
 

@@ -95,14 +95,14 @@ namespace SecondGame_Internal_Scene1 {
             answer.Enqueue ( "dark" );
             // The queue holds at most the last 4 answers, so a wrong click only pushes the oldest
             // out; the puzzle resolves on any run ending dog, poteto, poteto, dark.
-            string[] als = answer.GetArray();
+            string[] answers = answer.GetArray();
             // Fewer than four clicks so far means the sequence cannot be complete yet.
-            if( als.Length != 4){
+            if( answers.Length != 4){
                 return;
             }
 
             // Only a dark click can finish the sequence, since the check runs only here.
-            if( als[0] == "dog" && als[1] == "poteto" && als[2] == "poteto" && als[3] == "dark" ){
+            if( answers[0] == "dog" && answers[1] == "poteto" && answers[2] == "poteto" && answers[3] == "dark" ){
                 DokuroFunc();
             }
         }
@@ -267,15 +267,15 @@ namespace SecondGame_Internal_Scene1 {
             } 
             // Only the first four characters are compared, so trailing text after a matching word
             // is ignored.
-            string ast = arg.Substring ( 0 , 4 );
+            string first4 = arg.Substring ( 0 , 4 );
 
-            Debug.Log ( "" + ast );
+            Debug.Log ( "" + first4 );
 
             if( 
-                       ast.Equals ( "さよなら" ) 
-                    || ast == "サヨナラ" 
-                    || ast == "ｻﾖﾅﾗ" 
-                    || ast ==  "グッバイ" 
+                       first4.Equals ( "さよなら" ) 
+                    || first4 == "サヨナラ" 
+                    || first4 == "ｻﾖﾅﾗ" 
+                    || first4 ==  "グッバイ" 
                     || arg.StartsWith ( "ｸﾞｯﾊﾞｲ" , System.StringComparison.Ordinal )
                 ) {
                 ChatManager.Instance.StartChat ( chat3 );
@@ -289,12 +289,12 @@ namespace SecondGame_Internal_Scene1 {
             } 
             // The five-character spellings are tested separately because their first four
             // characters match none of the four-character words.
-            string asta = arg.Substring ( 0 , 5 );
+            string first5 = arg.Substring ( 0 , 5 );
 
             if( 
-                       asta == "さようなら" 
-                    || asta == "サヨウナラ" 
-                    || asta == "ｻﾖｳﾅﾗ" 
+                       first5 == "さようなら" 
+                    || first5 == "サヨウナラ" 
+                    || first5 == "ｻﾖｳﾅﾗ" 
 
                     ) {
                 ChatManager.Instance.StartChat ( chat3 );

@@ -12,8 +12,8 @@ public class ChangeAreaAction : IClickState {
     string sound;
 
     /// <summary>
-    /// "type" must be a boxed int and "xPos" a boxed float, or the unboxing throws. next and sound
-    /// may be null.
+    /// "type" must be a boxed ChangeAreaType (or int) and "xPos" a boxed float, or the unboxing
+    /// throws. next and sound may be null.
     /// </summary>
     public ChangeAreaAction(Hashtable parameters){
         next=(string)parameters["next"];

@@ -18,7 +18,7 @@ public class NormalAction : IClickState
 
 	public NormalAction(Hashtable parameters){
     target=(ClickPoint)parameters["target"];
-    var obj=(System.Object)parameters["obj"];
+    var obj=parameters["obj"];
     // Key is obj's type and the target name plus "_Click". ClickPoint.SetKey later appends
     // "_<index>". A null target throws.
     key=Utils.CreateFlagKey(obj, target.name + "_Click");

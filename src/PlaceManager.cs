@@ -137,7 +137,7 @@ public class PlaceManager : SingletonMonoBehaviour<PlaceManager> {
 
   static ChangeAreaAction CreateAction(ChangeAreaType type, string next, float x) {
     return new ChangeAreaAction(new Hashtable() {
-      { "type", (int)type },
+      { "type", type },
       { "next", next },
       { "xPos", x }
     });

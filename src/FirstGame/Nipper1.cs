@@ -25,18 +25,14 @@ namespace FirstGame{
             kakudaiKeyInit = Utils.CreateFlagKey(this,"INIT");
             kakudaiKeyOnView = Utils.CreateFlagKey(this,"ONVIEW");
 
-            System.Action func = UseFunc;
-
             // Only tabaco2 is listed. Using it plays firetabaco and calls UseFunc.
-            UseItemAction useItemAction1 = new UseItemAction(new Hashtable{
+            click1.SetKey(this,new IClickState[]{new UseItemAction(new Hashtable{
                 {"target",click1}
                 ,{"obj",this}
                 ,{"idUseList",new List<string>{"tabaco2"}}
                 ,{"soundUse","firetabaco"}
-                ,{"funcUse",func}
-            });
-
-            click1.SetKey(this,new IClickState[]{useItemAction1});
+                ,{"funcUse",UseFunc}
+            })});
 
             // Each prop is keyed to this view so its visibility is tracked with this view's flags.
             tapeMob.SetKey(this);

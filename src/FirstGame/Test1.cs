@@ -17,13 +17,12 @@ namespace FirstGame{
 		chat1 = new ChatState(this,"chat1",null);
 
 		// Clicking shows chat1 and passes TEST1_KINOKO_PINCH as the click flag key.
-		NormalAction getKinoko2 = new NormalAction(new Hashtable{
+		click1.SetKey(this,new IClickState[]{new NormalAction(new Hashtable{
 			{"target",click1}
 			,{"obj",this}
 			,{"chatState",chat1}
 			,{"clickFlgKey","TEST1_KINOKO_PINCH"}
-		});
-		click1.SetKey(this,new IClickState[]{getKinoko2});
+		})});
 			tachiMob.SetKey(this);
 		tachiKinokoMob.SetKey(this);
 		}

@@ -77,9 +77,8 @@ namespace FirstGame_Park_Scene3
 			localKeyOnView = Utils.CreateFlagKey(this,"ONVIEW");
 
 			//チャット
-			System.Action tmp = ClickFunc4 ;
 			// chat1 ends by turning on the speaking tutorial, leading into HatugenFunc.
-			chat1 = new ChatState( this, "chat1" , tmp) ;
+			chat1 = new ChatState( this, "chat1" , ClickFunc4) ;
 			chat2 = new ChatState( this, "chat2" , null) ;
 
 			//クリック

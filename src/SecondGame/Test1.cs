@@ -25,13 +25,12 @@ namespace SecondGame
             kakudaiKeyInit = Utils.CreateFlagKey ( this , "INIT" );
             kakudaiKeyOnView = Utils.CreateFlagKey ( this , "ONVIEW" );
             // メンバを追加
-            System.Action action1 = ClickFunc1;
             Hashtable ht = new Hashtable();
             ht.Add ( "target" , click1 );
             ht.Add ( "obj" , this );
             // Clicking click1 gives the item kinoko1, which the tunnel scene accepts at click2.
             ht.Add( "itemID" , "kinoko1" );
-            ht.Add ( "clickFunc" , action1 );
+            ht.Add ( "clickFunc" , ClickFunc1 );
             click1.SetKey ( this , new IClickState[]{ 
                 new GetItemAction ( ht )
             });

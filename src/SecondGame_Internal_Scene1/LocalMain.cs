@@ -140,32 +140,26 @@ namespace SecondGame_Internal_Scene1 {
             chat2 = new ChatState ( this , "chat2" , ChatFunc2 );
             chat3 = new ChatState ( this , "chat3" , ChatFunc3 );
 
-            System.Action clickDog = ClickFunc1;
-            System.Action clickPoteto = ClickFunc2;
-            System.Action clickChick = ClickFunc3;
-            System.Action clickDuck = ClickFunc4;
-            System.Action clickDark = ClickFunc5;
-
             Hashtable ht1 = new Hashtable();
             ht1.Add ( "target" , click1 );
             ht1.Add ( "obj" , this );
-            ht1.Add ( "clickFunc" , clickDog );
+            ht1.Add ( "clickFunc" , ClickFunc1 );
             Hashtable ht2 = new Hashtable();
             ht2.Add ( "target" , click2 );
             ht2.Add ( "obj" , this );
-            ht2.Add ( "clickFunc" , clickPoteto );
+            ht2.Add ( "clickFunc" , ClickFunc2 );
             Hashtable ht3 = new Hashtable();
             ht3.Add ( "target" , click3 );
             ht3.Add ( "obj" , this );
-            ht3.Add ( "clickFunc" , clickChick );
+            ht3.Add ( "clickFunc" , ClickFunc3 );
             Hashtable ht4 = new Hashtable();
             ht4.Add ( "target" , click4 );
             ht4.Add ( "obj" , this );
-            ht4.Add ( "clickFunc" , clickDuck );
+            ht4.Add ( "clickFunc" , ClickFunc4 );
             Hashtable ht5 = new Hashtable();
             ht5.Add ( "target" , click5 );
             ht5.Add ( "obj" , this );
-            ht5.Add ( "clickFunc" , clickDark );
+            ht5.Add ( "clickFunc" , ClickFunc5 );
             Hashtable ht6 = new Hashtable();
             ht6.Add ( "target" , click6 );
             ht6.Add ( "obj" , this );
@@ -175,11 +169,10 @@ namespace SecondGame_Internal_Scene1 {
             ht7.Add ( "obj" , this );
             action6_2 = new NormalAction ( ht7 );
 
-            System.Action clickExitFunc = ClickFunc7;
             Hashtable ht8 = new Hashtable();
             ht8.Add ( "target" , area1 );
             ht8.Add ( "obj" , this );
-            ht8.Add ( "clickFunc" , clickExitFunc );
+            ht8.Add ( "clickFunc" , ClickFunc7 );
             
             click1.SetKey ( this , new IClickState[]{ 
                 new NormalAction ( ht1 ) 

@@ -66,7 +66,6 @@ namespace SecondGame_Tunnel_Scene1 {
             Hashtable ht3 = new Hashtable();
             ht3.Add ( "target" , click1 );
             ht3.Add ( "obj" , this );
-            System.Action clickFunc = UseFunc1;
             Hashtable ht4 = new Hashtable();
             ht4.Add ( "target" , click2 );
             ht4.Add ( "obj" , this );
@@ -75,7 +74,7 @@ namespace SecondGame_Tunnel_Scene1 {
             ht4.Add( "idUseList"  , new System.Collections.Generic.List<string>(){
                 "kinoko1"
             } ); 
-            ht4.Add ( "funcUse" , clickFunc );
+            ht4.Add ( "funcUse" , UseFunc1 );
             Hashtable ht5 = new Hashtable();
             ht5.Add ( "target" , click4 );
             ht5.Add ( "obj" , this );

@@ -193,8 +193,7 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
 
     // Throws KeyNotFoundException when the key is absent from the loaded data; the saved state
     // carries only the key and counter, and com is refilled here.
-    string[] coms = chatData[chatState.key].com;
-    chatState.com = coms;
+    chatState.com = chatData[chatState.key].com;
 
   }
 
@@ -317,9 +316,7 @@ public class ChatManager : SingletonMonoBehaviour<ChatManager>
       return;
     }
 
-    string tmpStr = chatState.com[chatState.counter];
-
-    ExecuteChatString(tmpStr);
+    ExecuteChatString(chatState.com[chatState.counter]);
 
     // The counter advances before the end check; with 3 commands the third call makes it 3, ending
     // the chat in the same call that plays the last line.

@@ -84,8 +84,7 @@ public class ItemManager :  SingletonMonoBehaviour <ItemManager>
 	{
 		Debug.Log ("ItemManager::InitData()");
 
-		GameObject itemPanelObj = GameObject.Find ("ItemPanel");
-		itemPanel = itemPanelObj.transform;
+		itemPanel = GameObject.Find ("ItemPanel").transform;
 
 		GameObject slot1_Obj = GameObject.Find ("ItemSlot1");
 		slot1 = slot1_Obj.GetComponent<ItemSlot> ();

@@ -112,8 +112,7 @@ public class ScenarioManager : SingletonMonoBehaviour<ScenarioManager> {
 
   public void RequestNextLine()
   {
-    string plane = m_scenarios[m_currentLine];
-    SingletonMonoBehaviour<CommandController>.Instance.CommandProcess(plane);
+    SingletonMonoBehaviour<CommandController>.Instance.CommandProcess(m_scenarios[m_currentLine]);
     // m_currentLine now points at the next line to run. Clearing m_isCallPreload lets Update
     // preload that line once.
     m_currentLine++;
